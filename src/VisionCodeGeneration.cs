@@ -839,9 +839,9 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
 
         /// <summary>
         /// Returns the rectangle centre as "x, y", with x first even though the parameters start
-        /// with top. For example, top 10, left 20, height 30, width 40 gives "40, 25". Parsing and
-        /// formatting use the current culture, so the decimal separator follows the server's
-        /// culture.
+        /// with top. For example, top 10, left 20, height 30, width 40 gives "40, 25". Parsing uses
+        /// the current culture; formatting uses InvariantCulture, so the generated source keeps '.'
+        /// as the decimal separator whatever the server culture.
         /// </summary>
         protected string GetCenterPoint(string topStr, string leftStr, string heightStr, string widthStr)
         {
@@ -851,7 +851,7 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
             double num4 = double.Parse(heightStr);
             double num5 = num + (num3 / 2.0);
             double num6 = num2 + (num4 / 2.0);
-            return (num5.ToString() + ", " + num6.ToString());
+            return (num5.ToString(CultureInfo.InvariantCulture) + ", " + num6.ToString(CultureInfo.InvariantCulture));
         }
 
         /// <summary>

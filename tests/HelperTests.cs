@@ -91,6 +91,7 @@ namespace VisionCodeGeneration.Tests
                 yield return this.AddGeometricMatchingMode("1", "0", "1");
                 yield return this.AddGeometricMatchingMode("0", "1", "0");
                 yield return this.GetCenterPoint("10", "20", "30", "40");
+                yield return this.GetCenterPoint("10", "20", "30", "41");
             }
         }
 
@@ -184,17 +185,26 @@ namespace VisionCodeGeneration.Tests
                 {
                     "a And b", "a Or b", "a << 2", "INVALID OPERATOR",
                     "GeometricMatchModes.RotationInvariant Or GeometricMatchModes.OcclusionInvariant",
-                    "GeometricMatchModes.ShiftInvariant Or GeometricMatchModes.ScaleInvariant", "40, 25",
+                    "GeometricMatchModes.ShiftInvariant Or GeometricMatchModes.ScaleInvariant", "40, 25", "40.5, 25",
                 },
                 Host.Run(new Expressions(), LanguageType.VB, null));
-            Assert.Equal(
-                new[]
-                {
-                    "a & b", "a | b", "a << 2", "INVALID OPERATOR",
-                    "GeometricMatchModes.RotationInvariant | GeometricMatchModes.OcclusionInvariant",
-                    "GeometricMatchModes.ShiftInvariant | GeometricMatchModes.ScaleInvariant", "40, 25",
-                },
-                Host.Run(new Expressions(), LanguageType.CSharp, null));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(
+                    new[]
+                    {
+                        "a & b", "a | b", "a << 2", "INVALID OPERATOR",
+                        "GeometricMatchModes.RotationInvariant | GeometricMatchModes.OcclusionInvariant",
+                        "GeometricMatchModes.ShiftInvariant | GeometricMatchModes.ScaleInvariant", "40, 25", "40.5, 25",
+                    },
+                    Host.Run(new Expressions(), LanguageType.CSharp, null));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
