@@ -109,18 +109,9 @@ namespace VisionCodeGeneration.Tests
                 ["a0"] = new byte[] { (byte) 'a', 0 },
                 ["a"] = new byte[] { (byte) 'a' },
             };
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                Assert.Equal(
-                    new[] { "{1.5, 2, -0.25}", "{0, 255}", "{-1, 2}", "{4000000000}", "{}", "{\"ab\", \"c\"}", "{\"a\", \"\"}", "{\"\"}" },
-                    Host.Run(new Arrays(), LanguageType.CSharp, template));
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            Assert.Equal(
+                new[] { "{1.5, 2, -0.25}", "{0, 255}", "{-1, 2}", "{4000000000}", "{}", "{\"ab\", \"c\"}", "{\"a\", \"\"}", "{\"\"}" },
+                RunInGermanCulture(new Arrays(), template));
         }
 
         [Fact]
@@ -188,18 +179,26 @@ namespace VisionCodeGeneration.Tests
                     "GeometricMatchModes.ShiftInvariant Or GeometricMatchModes.ScaleInvariant", "40, 25", "40.5, 25",
                 },
                 Host.Run(new Expressions(), LanguageType.VB, null));
+            Assert.Equal(
+                new[]
+                {
+                    "a & b", "a | b", "a << 2", "INVALID OPERATOR",
+                    "GeometricMatchModes.RotationInvariant | GeometricMatchModes.OcclusionInvariant",
+                    "GeometricMatchModes.ShiftInvariant | GeometricMatchModes.ScaleInvariant", "40, 25", "40.5, 25",
+                },
+                RunInGermanCulture(new Expressions(), null));
+        }
+
+        /// <summary>
+        /// Runs the fragment as C# under de-DE, whose decimal separator is a comma.
+        /// </summary>
+        private static string[] RunInGermanCulture(Fragment fragment, Template template)
+        {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             try
             {
-                Assert.Equal(
-                    new[]
-                    {
-                        "a & b", "a | b", "a << 2", "INVALID OPERATOR",
-                        "GeometricMatchModes.RotationInvariant | GeometricMatchModes.OcclusionInvariant",
-                        "GeometricMatchModes.ShiftInvariant | GeometricMatchModes.ScaleInvariant", "40, 25", "40.5, 25",
-                    },
-                    Host.Run(new Expressions(), LanguageType.CSharp, null));
+                return Host.Run(fragment, LanguageType.CSharp, template);
             }
             finally
             {
