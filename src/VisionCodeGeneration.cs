@@ -941,15 +941,15 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
             switch (this.Formatter.Language)
             {
                 case NationalInstruments.MeasurementStudio.AssistantFramework.CodeGeneration.LanguageType.Cpp:
-                    str = "// ";
+                    str = DocumentationDelimiter.Cpp;
                     break;
 
                 case NationalInstruments.MeasurementStudio.AssistantFramework.CodeGeneration.LanguageType.CSharp:
-                    str = "// ";
+                    str = DocumentationDelimiter.CSharp;
                     break;
 
                 case NationalInstruments.MeasurementStudio.AssistantFramework.CodeGeneration.LanguageType.VB:
-                    str = "'";
+                    str = DocumentationDelimiter.VB;
                     break;
             }
             return str;
