@@ -121,12 +121,11 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
         /// </summary>
         protected string GetDoubleArrayStr(string param)
         {
-            object obj2 = this.GetValue(param);
-            double[] numArray = (double[]) obj2;
+            double[] numArray = (double[]) this.GetValue(param);
             StringBuilder builder = new StringBuilder("{");
             for (int i = 0; i < numArray.Length; i++)
             {
-                builder.Append(string.Format(CultureInfo.InvariantCulture, "{0}", new object[] { numArray[i] }));
+                builder.Append(string.Format(CultureInfo.InvariantCulture, "{0}", numArray[i]));
                 if (i < (numArray.Length - 1))
                 {
                     builder.Append(", ");
@@ -142,12 +141,11 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
         /// </summary>
         protected string GetByteArrayStr(string param)
         {
-            object obj2 = this.GetValue(param);
-            byte[] bArray = (byte[]) obj2;
+            byte[] bArray = (byte[]) this.GetValue(param);
             StringBuilder builder = new StringBuilder("{");
             for (int i = 0; i < bArray.Length; i++)
             {
-                builder.Append(string.Format(CultureInfo.InvariantCulture, "{0}", new object[] { bArray[i] }));
+                builder.Append(string.Format(CultureInfo.InvariantCulture, "{0}", bArray[i]));
                 if (i < (bArray.Length - 1))
                 {
                     builder.Append(", ");
@@ -165,8 +163,7 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
         /// </summary>
         protected string GetStringArrayStr(string param)
         {
-            object obj2 = this.GetValue(param);
-            byte[] bArray = (byte[]) obj2;
+            byte[] bArray = (byte[]) this.GetValue(param);
             int index = 0;
             StringBuilder builder = new StringBuilder("{\"");
             // A buffer of zero or one byte is treated as holding no text and always yields {""},
@@ -198,12 +195,11 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
 
         protected string GetIntArrayStr(string param)
         {
-            object obj2 = this.GetValue(param);
-            int[] numArray = (int[]) obj2;
+            int[] numArray = (int[]) this.GetValue(param);
             StringBuilder builder = new StringBuilder("{");
             for (int i = 0; i < numArray.Length; i++)
             {
-                builder.Append(string.Format(CultureInfo.InvariantCulture, "{0}", new object[] { numArray[i] }));
+                builder.Append(string.Format(CultureInfo.InvariantCulture, "{0}", numArray[i]));
                 if (i < (numArray.Length - 1))
                 {
                     builder.Append(", ");
@@ -215,12 +211,11 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
 
         protected string GetUintArrayStr(string param)
         {
-            object obj2 = this.GetValue(param);
-            uint[] numArray = (uint[]) obj2;
+            uint[] numArray = (uint[]) this.GetValue(param);
             StringBuilder builder = new StringBuilder("{");
             for (int i = 0; i < numArray.Length; i++)
             {
-                builder.Append(string.Format(CultureInfo.InvariantCulture, "{0}", new object[] { numArray[i] }));
+                builder.Append(string.Format(CultureInfo.InvariantCulture, "{0}", numArray[i]));
                 if (i < (numArray.Length - 1))
                 {
                     builder.Append(", ");
@@ -236,12 +231,11 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
         /// </summary>
         protected string GetMeasurementsArrayStr(string param)
         {
-            object obj2 = this.GetValue(param);
-            int[] numArray = (int[]) obj2;
+            int[] numArray = (int[]) this.GetValue(param);
             StringBuilder builder = new StringBuilder("{");
             for (int i = 0; i < numArray.Length; i++)
             {
-                builder.Append(this.GetEnumValueName("MeasurementType", string.Format(CultureInfo.InvariantCulture, "{0}", new object[] { numArray[i] })));
+                builder.Append(this.GetEnumValueName("MeasurementType", string.Format(CultureInfo.InvariantCulture, "{0}", numArray[i])));
                 if (i < (numArray.Length - 1))
                 {
                     builder.Append(", ");
@@ -256,12 +250,11 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
         /// </summary>
         protected string GetEnumArrayStr(string param, string enumType)
         {
-            object obj2 = this.GetValue(param);
-            int[] numArray = (int[]) obj2;
+            int[] numArray = (int[]) this.GetValue(param);
             StringBuilder builder = new StringBuilder("{");
             for (int i = 0; i < numArray.Length; i++)
             {
-                builder.Append(this.GetEnumValueName(enumType, string.Format(CultureInfo.InvariantCulture, "{0}", new object[] { numArray[i] })));
+                builder.Append(this.GetEnumValueName(enumType, string.Format(CultureInfo.InvariantCulture, "{0}", numArray[i])));
                 if (i < (numArray.Length - 1))
                 {
                     builder.Append(", ");
