@@ -378,9 +378,9 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
                 }
                 else if ((type.ToLower().IndexOf("list<") >= 0) || (type.ToLower().IndexOf("collection<") >= 0))
                 {
-                    int num = type.IndexOf("<");
-                    int num2 = type.IndexOf(">");
-                    return $"{type.Substring(0, num)}(Of {this.FormatType(type.Substring(num + 1, (num2 - num) - 1))})";
+                    int open = type.IndexOf("<");
+                    int close = type.IndexOf(">");
+                    return $"{type.Substring(0, open)}(Of {this.FormatType(type.Substring(open + 1, (close - open) - 1))})";
                 }
                 else
                 {
@@ -528,9 +528,9 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
                 // non-numeric bound, such as a variable name, is emitted as "count - 1".
                 try
                 {
-                    int num = int.Parse(endBefore);
-                    num--;
-                    builder.AppendFormat("{0} ", num);
+                    int last = int.Parse(endBefore);
+                    last--;
+                    builder.AppendFormat("{0} ", last);
                 }
                 catch (Exception)
                 {
@@ -838,13 +838,13 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
         /// </summary>
         protected string GetCenterPoint(string topStr, string leftStr, string heightStr, string widthStr)
         {
-            double num = double.Parse(leftStr);
-            double num2 = double.Parse(topStr);
-            double num3 = double.Parse(widthStr);
-            double num4 = double.Parse(heightStr);
-            double num5 = num + (num3 / 2.0);
-            double num6 = num2 + (num4 / 2.0);
-            return (num5.ToString(CultureInfo.InvariantCulture) + ", " + num6.ToString(CultureInfo.InvariantCulture));
+            double left = double.Parse(leftStr);
+            double top = double.Parse(topStr);
+            double width = double.Parse(widthStr);
+            double height = double.Parse(heightStr);
+            double centerX = left + (width / 2.0);
+            double centerY = top + (height / 2.0);
+            return (centerX.ToString(CultureInfo.InvariantCulture) + ", " + centerY.ToString(CultureInfo.InvariantCulture));
         }
 
         /// <summary>
