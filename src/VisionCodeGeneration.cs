@@ -435,65 +435,65 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
         /// </summary>
         protected string DeclareVariable(string specifier, string type, string variableName)
         {
-            string str3;
-            string str2 = this.FormatType(type);
+            string result;
+            string formattedType = this.FormatType(type);
             if (this.Formatter.Language == NationalInstruments.MeasurementStudio.AssistantFramework.CodeGeneration.LanguageType.VB)
             {
-                string str = specifier.ToLower();
-                if (str != null)
+                string lowerSpecifier = specifier.ToLower();
+                if (lowerSpecifier != null)
                 {
-                    if (str == "")
+                    if (lowerSpecifier == "")
                     {
-                        return $"Dim {variableName} As {str2}";
+                        return $"Dim {variableName} As {formattedType}";
                     }
-                    else if (str == "array")
+                    else if (lowerSpecifier == "array")
                     {
-                        return $"Dim {variableName}() As {str2}";
+                        return $"Dim {variableName}() As {formattedType}";
                     }
-                    else if (str == "const")
+                    else if (lowerSpecifier == "const")
                     {
-                        return $"Const {variableName} As {str2}";
+                        return $"Const {variableName} As {formattedType}";
                     }
-                    else if (str == "new")
+                    else if (lowerSpecifier == "new")
                     {
-                        return $"Dim {variableName} As New {str2}";
+                        return $"Dim {variableName} As New {formattedType}";
                     }
-                    else if (str == "public static")
+                    else if (lowerSpecifier == "public static")
                     {
-                        return $"Public Shared {variableName} As {str2}";
+                        return $"Public Shared {variableName} As {formattedType}";
                     }
                 }
-                str3 = "INVALID SPECIFIER";
+                result = "INVALID SPECIFIER";
             }
             else
             {
-                string str1 = specifier.ToLower();
-                if (str1 != null)
+                string lowerSpecifier = specifier.ToLower();
+                if (lowerSpecifier != null)
                 {
-                    if (str1 == "array")
+                    if (lowerSpecifier == "array")
                     {
-                        return $"{str2}[] {variableName}";
+                        return $"{formattedType}[] {variableName}";
                     }
-                    else if ((str1 == "") || (str1 == "const"))
+                    else if ((lowerSpecifier == "") || (lowerSpecifier == "const"))
                     {
-                        return $"{str2} {variableName}";
+                        return $"{formattedType} {variableName}";
                     }
-                    else if (str1 == "new")
+                    else if (lowerSpecifier == "new")
                     {
                         // Output ends after the type name, with no parentheses or arguments; the
                         // caller supplies the rest of the expression.
-                        return $"{str2} {variableName} = new {str2}";
+                        return $"{formattedType} {variableName} = new {formattedType}";
                     }
-                    else if (str1 == "public static")
+                    else if (lowerSpecifier == "public static")
                     {
                         // Uses the caller's original specifier text, not the lowercased copy, so
                         // its casing reaches the output unchanged.
-                        return $"{specifier} {str2} {variableName}";
+                        return $"{specifier} {formattedType} {variableName}";
                     }
                 }
-                str3 = "INVALID SPECIFIER";
+                result = "INVALID SPECIFIER";
             }
-            return str3;
+            return result;
         }
 
         /// <summary>
@@ -751,30 +751,30 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
             string str;
             if (this.Formatter.Language == NationalInstruments.MeasurementStudio.AssistantFramework.CodeGeneration.LanguageType.VB)
             {
-                string str1 = op.ToLower();
-                if (str1 != null)
+                string lowerOp = op.ToLower();
+                if (lowerOp != null)
                 {
-                    if ((str1 == "&") || (str1 == "and"))
+                    if ((lowerOp == "&") || (lowerOp == "and"))
                     {
                         str = $"{left} And {right}";
                     }
-                    else if ((str1 == "|") || (str1 == "or"))
+                    else if ((lowerOp == "|") || (lowerOp == "or"))
                     {
                         str = $"{left} Or {right}";
                     }
-                    else if ((str1 == "^") || (str1 == "xor"))
+                    else if ((lowerOp == "^") || (lowerOp == "xor"))
                     {
                         str = $"{left} Xor {right}";
                     }
-                    else if ((str1 == "~") || (str1 == "not"))
+                    else if ((lowerOp == "~") || (lowerOp == "not"))
                     {
                         str = $"{left} Not {right}";
                     }
-                    else if (str1 == "<<")
+                    else if (lowerOp == "<<")
                     {
                         str = $"{left} << {right}";
                     }
-                    else if (str1 == ">>")
+                    else if (lowerOp == ">>")
                     {
                         str = $"{left} >> {right}";
                     }
@@ -790,30 +790,30 @@ namespace NationalInstruments.MeasurementStudio.Tools.Vision.CodeGeneration
             }
             else
             {
-                string str2 = op.ToLower();
-                if (str2 != null)
+                string lowerOp = op.ToLower();
+                if (lowerOp != null)
                 {
-                    if ((str2 == "&") || (str2 == "and"))
+                    if ((lowerOp == "&") || (lowerOp == "and"))
                     {
                         str = $"{left} & {right}";
                     }
-                    else if ((str2 == "|") || (str2 == "or"))
+                    else if ((lowerOp == "|") || (lowerOp == "or"))
                     {
                         str = $"{left} | {right}";
                     }
-                    else if ((str2 == "^") || (str2 == "xor"))
+                    else if ((lowerOp == "^") || (lowerOp == "xor"))
                     {
                         str = $"{left} ^ {right}";
                     }
-                    else if ((str2 == "~") || (str2 == "not"))
+                    else if ((lowerOp == "~") || (lowerOp == "not"))
                     {
                         str = $"{left} ~ {right}";
                     }
-                    else if (str2 == "<<")
+                    else if (lowerOp == "<<")
                     {
                         str = $"{left} << {right}";
                     }
-                    else if (str2 == ">>")
+                    else if (lowerOp == ">>")
                     {
                         str = $"{left} >> {right}";
                     }
